@@ -21,9 +21,8 @@ public class GameControllerFornew : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        // gamePass is not reset here; a true value left from earlier would send this scene Home at
-        // once.
         gameOver = false;
+        gamePass = false;
         CoinCount = 0;
         allCoin = GameObject.FindGameObjectsWithTag("Coin").Length;
     }
