@@ -17,23 +17,29 @@ public static class Example
     {
         Register();
         if (args.Contains("--android")) Application.platform = RuntimePlatform.Android;
-        var items = args.Skip(1).Where(arg => arg != "--android").Select(arg => arg.Split(':')).ToList();
-        Engine.Load(args[0]);
+        Play(args[0], args.Skip(1).Where(arg => arg != "--android").ToArray());
+        Console.WriteLine("PlayerPrefs:");
+        if (File.Exists("PlayerPrefs.txt")) Console.WriteLine(File.ReadAllText("PlayerPrefs.txt").TrimEnd());
+    }
+
+    /// <summary>Loads the scene and does each item at its time; the run ends after the last item, with the scene printed.</summary>
+    public static void Play(string scene, params string[] items)
+    {
+        Engine.Load(scene);
         int frame = 0;
-        foreach (var item in items)
+        foreach (var item in items.Select(item => item.Split(':')))
         {
             for (int at = (int)Math.Round(double.Parse(item[0], CultureInfo.InvariantCulture) / Frame); frame < at; frame++)
                 Engine.Step(Frame);
             if (item.Length == 1) Print(frame);
             else Act(item[1]);
         }
-        if (items.Count == 0 || items[^1].Length > 1)
+        // A last action takes effect in one more frame.
+        if (items.Length == 0 || items[^1].Contains(':'))
         {
             Engine.Step(Frame);
             Print(++frame);
         }
-        Console.WriteLine("PlayerPrefs:");
-        if (File.Exists("PlayerPrefs.txt")) Console.WriteLine(File.ReadAllText("PlayerPrefs.txt").TrimEnd());
     }
 
     /// <summary>Does ACTION as a player would, for the next frame.</summary>
