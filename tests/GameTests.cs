@@ -163,7 +163,7 @@ public class GameTests
     }
 
     [Fact]
-    public void APanelFadesToWhileWhileActiveAndIsClearAgainOnceDisabled()
+    public void APanelFadesToWhiteWhileActiveAndIsClearAgainOnceDisabled()
     {
         Example.Play("New", "1");
         var panel = Find("Tutorial");
