@@ -278,8 +278,8 @@ namespace UnityEngine
                         || !Overlap(a.transform, b.transform)) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
-                    foreach (var behaviour in a.gameObject.components.OfType<MonoBehaviour>().ToList()) Call(behaviour, "OnTriggerEnter2D", b);
-                    foreach (var behaviour in b.gameObject.components.OfType<MonoBehaviour>().ToList()) Call(behaviour, "OnTriggerEnter2D", a);
+                    foreach (var (self, other) in new[] { (a, b), (b, a) })
+                        foreach (var behaviour in self.gameObject.components.OfType<MonoBehaviour>().ToList()) Call(behaviour, "OnTriggerEnter2D", other);
                 }
             touching = now;
 
