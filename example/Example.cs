@@ -45,8 +45,6 @@ public static class Example
     /// <summary>Does ACTION as a player would, for the next frame.</summary>
     public static void Act(string action)
     {
-        var player = Find<PlayerMotion>();
-        var ad = Find<ADControll>();
         if (action == "Left" || action == "Right")
         {
             if (Application.platform == RuntimePlatform.Android)
@@ -54,11 +52,11 @@ public static class Example
             else
                 Input.keysDown = new[] { action == "Left" ? KeyCode.LeftArrow : KeyCode.RightArrow };
         }
-        else if (action == "TurnLeft") player?.TurnLeft();
-        else if (action == "TurnRight") player?.TurnRight();
+        else if (action == "TurnLeft") Find<PlayerMotion>()?.TurnLeft();
+        else if (action == "TurnRight") Find<PlayerMotion>()?.TurnRight();
         // A hidden button can't be clicked.
-        else if (action == "Ad") ad?.ShowAD();
-        else if (action == "NormalAd") ad?.ShowNormalAD();
+        else if (action == "Ad") Find<ADControll>()?.ShowAD();
+        else if (action == "NormalAd") Find<ADControll>()?.ShowNormalAD();
         else throw new ArgumentException("unknown action " + action);
     }
 
