@@ -60,7 +60,7 @@ public class ADControll : MonoBehaviour {
         else
         {
             print(gameObject);
-            gameObject.SetActive(false);
+            gameObject.transform.localScale = new Vector3(0f, 0f, 0f);
         }
 
 	}

@@ -1,5 +1,5 @@
-// Stand-in for the Unity Ads service, written from what src/ calls; no ad network is reached. It is ready once
-// Initialize has been called, each Show writes one line to the console, and a video is always watched to the end.
+// Stand-in for the Unity Ads service, written from what src/ calls; no ad network is reached. Ads are ready 0.2 s of
+// game time after Initialize, as if loading, each Show writes one line to the console, and a video is always watched to the end.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -13,11 +13,11 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
-        static bool initialized;
+        static float readyAt = float.MaxValue;
 
-        public static void Initialize(string gameId) => initialized = true;
-        public static bool IsReady() => initialized;
-        public static bool IsReady(string placementId) => initialized;
+        public static void Initialize(string gameId) => readyAt = Time.time + 0.2f;
+        public static bool IsReady() => Time.time >= readyAt;
+        public static bool IsReady(string placementId) => Time.time >= readyAt;
         public static void Show() => Console.WriteLine("[ad] interstitial shown");
 
         public static void Show(string placementId, ShowOptions options)

@@ -108,7 +108,10 @@ public class GameTests
     public void AWatchedAdMarksTheLevelPassedAndGoesHome()
     {
         PlayerPrefs.SetInt("Level1DeathTime", 7);
-        Example.Play("Level1", "0.5");
+        // The video is still loading on the first frame; the button waits hidden until it is ready.
+        Example.Play("Level1", "0.02");
+        Assert.Equal(0f, Find("ADButton").transform.localScale.x);
+        Run(0.48);
         Assert.Equal(1f, Find("ADButton").transform.localScale.x);
         Assert.Contains("[ad] interstitial shown", Output(() => Example.Act("NormalAd")));
         Example.Act("Ad");
