@@ -1,5 +1,6 @@
 // Stand-in for the Unity Ads service, written from what src/ calls; no ad network is reached. Ads are ready 0.2 s of
-// game time after Initialize, as if loading, each Show writes one line to the console, and a video is always watched to the end.
+// game time after Initialize, as if loading, each Show writes one line to the console, and a video is always watched
+// to the end.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -17,7 +18,7 @@ namespace UnityEngine.Advertisements
 
         public static void Initialize(string gameId) => readyAt = Time.time + 0.2f;
         public static bool IsReady() => Time.time >= readyAt;
-        public static bool IsReady(string placementId) => Time.time >= readyAt;
+        public static bool IsReady(string placementId) => IsReady();
         public static void Show() => Console.WriteLine("[ad] interstitial shown");
 
         public static void Show(string placementId, ShowOptions options)
