@@ -66,8 +66,7 @@ public class GameControllerFornew : MonoBehaviour {
         //游戏通关
         if (gamePass)
         {
-            // Stored under the same key as LocalSave.ifNew.
-            PlayerPrefs.SetInt("ifNew", 1);
+            PlayerPrefs.SetInt(LocalSave.ifNew, 1);
             SceneManager.LoadScene("Home");
         }
     }
