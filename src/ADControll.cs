@@ -90,10 +90,9 @@ public class ADControll : MonoBehaviour {
         {
             case ShowResult.Finished:
                 //如果看完广告，将该关卡记为已通过
-                string tempLevelName = SceneManager.GetActiveScene().name;
                 // Writes the same pass flag GameController sets on a real clear, keyed by the
                 // scene name.
-                PlayerPrefs.SetInt(tempLevelName, 1);
+                PlayerPrefs.SetInt(SceneManager.GetActiveScene().name, 1);
                 SceneManager.LoadScene("Home");
                 break;
             case ShowResult.Skipped:
