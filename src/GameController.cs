@@ -211,7 +211,7 @@ public class GameController : MonoBehaviour
                     }
                     else                                                                //较长时间通关，显示最佳时间而不是此次用时
                     {
-                        gamepassPanelBestTime.GetComponent<Text>().text = "最佳:" + playerBestTime.ToString() + "秒";
+                        gamepassPanelBestTime.GetComponent<Text>().text = "最佳:" + playerBestTime + "秒";
                     }
 
                 }
